@@ -7,13 +7,10 @@ using System.Runtime.InteropServices;
 using ESRI.ArcGIS.Geometry;
 using ESRI.ArcGIS.Geodatabase;
 using ESRI.ArcGIS.Analyst3D;
-using ESRI.ArcGIS.Analyst3DUI;
 using ESRI.ArcGIS.GeoDatabaseExtensions;
-using ESRI.ArcGIS.ADF.Connection.Local;
 using ESRI.ArcGIS.Catalog;
 using ESRI.ArcGIS.CatalogUI;
 using ESRI.ArcGIS.DataSourcesRaster;
-using ESRI.ArcGIS.esriSystem;
 using ESRI.ArcGIS.ADF;
 
 namespace Elev
@@ -545,7 +542,7 @@ namespace Elev
                     // turned back into its code through dict. That is why dict and the combo items
                     // must be filled together.
                     NewValue = Convert.ToString(this.dict[this.HSNewValueCombo.SelectedIndex]);
-                    FieldIndex = this.ETAKFlds.ChangeDateField;
+                    FieldIndex = this.ETAKFlds.HeightSourceField;
                 }
                 else
                 {
@@ -1303,6 +1300,7 @@ namespace Elev
             this.HSNewValueCombo.Size = new System.Drawing.Size(433, 21);
             this.HSNewValueCombo.TabIndex = 18;
             this.HSNewValueCombo.SelectedIndexChanged += new System.EventHandler(this.HSNewValueCombo_SelectedIndexChanged);
+            this.HSNewValueCombo.TextChanged += new System.EventHandler(this.HSNewValueCombo_TextChanged);
             // 
             // label4
             // 

@@ -91,10 +91,17 @@ namespace Elev.Tests
             }
             Control<Button>(Main, Button).PerformClick();
         }
+        /// <summary>Moves the focus into the control and out of it again.</summary>
+        public static void Leave(Form Main, Control Box)
+        {
+            Messages.Clear();
+            Box.Select();
+            Control<Button>(Main, "FindFeatureButton").Select();
+        }
         public static T Control<T>(Form Main, string Name) where T : Control => (T)Main.Controls.Find(Name, true)[0];
 
         /// <summary>A new SQLite file made by the statements.</summary>
-        public static string Database(string Statements)
+        public static string NewDatabase(string Statements)
         {
             string Folder = Path.Combine(Path.GetTempPath(), "elev-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);

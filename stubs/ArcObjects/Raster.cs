@@ -89,13 +89,15 @@ namespace ESRI.ArcGIS.DataSourcesRaster
             {
                 return double.NaN;
             }
-            int C = (int)Column, R = (int)Row, C1 = Math.Min(C + 1, Columns - 1), R1 = Math.Min(R + 1, Rows - 1);
+            int C = (int)Column, R = (int)Row;
+            double TX = Column - C, TY = Row - R;
+            // A neighbour with no weight (on a centre line) takes no part.
+            int C1 = TX > 0 ? C + 1 : C, R1 = TY > 0 ? R + 1 : R;
             double[] Corners = { Values[R * Columns + C], Values[R * Columns + C1], Values[R1 * Columns + C], Values[R1 * Columns + C1] };
             if (Array.IndexOf(Corners, NoData) >= 0)
             {
                 return double.NaN;
             }
-            double TX = Column - C, TY = Row - R;
             return (Corners[0] * (1 - TX) + Corners[1] * TX) * (1 - TY) + (Corners[2] * (1 - TX) + Corners[3] * TX) * TY;
         }
         static double Number(string Text) => double.Parse(Text, CultureInfo.InvariantCulture);

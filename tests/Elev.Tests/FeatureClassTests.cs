@@ -33,7 +33,7 @@ namespace Elev.Tests
                 Assert.Equal("0/3 (3)", Control<Label>(Main, "ProgressLabel").Text);
 
                 Click(Main, "FindFeatureButton", Database + "/TASAND");
-                Assert.Equal(new[] { ": Palun valige nähtusklass, millel eksisteerivad Z-koordinaadid!" }, Messages);
+                Assert.Equal(": Palun valige nähtusklass, millel eksisteerivad Z-koordinaadid!", Assert.Single(Messages));
 
                 Click(Main, "FindFeatureButton", (string)null);
                 Assert.Equal("", Control<Label>(Main, "FeatureNameLabel").Text);

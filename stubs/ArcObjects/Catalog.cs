@@ -51,12 +51,8 @@ namespace ESRI.ArcGIS.Catalog
 
     public class GxFilterSurfaceDatasetsClass : IGxObjectFilter
     {
-        public bool CanChooseObject(IGxObject Object)
-        {
-            var Type = ((IGxDataset)Object).Dataset?.Type;
-            return Type == esriDatasetType.esriDTRasterDataset || Type == esriDatasetType.esriDTRasterBand
-                || Type == esriDatasetType.esriDTTin || Type == esriDatasetType.esriDTTerrain;
-        }
+        // Rasters are the only surfaces that can be opened here.
+        public bool CanChooseObject(IGxObject Object) => ((IGxDataset)Object).Dataset?.Type == esriDatasetType.esriDTRasterDataset;
     }
 
     public class GxCatalogClass : IGxCatalog

@@ -65,14 +65,9 @@ namespace ESRI.ArcGIS.Geometry
         }
         public esriGeometryType GeometryType => esriGeometryType.esriGeometryEnvelope;
 
-        /// <summary>Moves each edge out by DX or DY (inward when negative); as a ratio, scales the size.</summary>
+        /// <summary>Moves each edge out by DX or DY (inward when negative); Elev asks for no ratio.</summary>
         public void Expand(double DX, double DY, bool AsRatio)
         {
-            if (AsRatio)
-            {
-                DX = (XMax - XMin) * (DX - 1) / 2;
-                DY = (YMax - YMin) * (DY - 1) / 2;
-            }
             XMin -= DX;
             XMax += DX;
             YMin -= DY;

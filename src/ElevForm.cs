@@ -133,6 +133,7 @@ namespace Elev
                     if (!F.GeometryDef.HasZ)
                     {
                         MessageBox.Show("Palun valige nähtusklass, millel eksisteerivad Z-koordinaadid!");
+                        this.Feature_GDS = null;
                         return;
                     }
                     // A path under the connections folder is shown with "Database Connections\" in
@@ -419,8 +420,10 @@ namespace Elev
                     Terrain = Surface_GDS as ITerrain;
                     if (!Terrain.IsValid)
                     {
+                        Cursor.Current = Cursors.Default;
                         ErrorMsg("Pinnamudel {0} pole kasutatav (tuleb uuesti genereerida)!", Terrain.Name);
                         Surface = null;
+                        return;
                     }
                     DynamicSurface = Terrain.CreateDynamicSurface();
                     Envelope = Surface_GDS.Extent;
@@ -717,20 +720,25 @@ namespace Elev
                             int Status = SaveEdits(WEDIT, VWS);
                             int i = 0;
 
-                            // The save is repeated until it returns 0, with at most 10 repeats
-                            // after the first attempt. When the tenth repeat still fails, the run
-                            // ends with a message.
-                            while (Status != 0 && i < 10)
+                            // The save is repeated while it returns 1, with at most 10 repeats
+                            // after the first attempt. When the tenth repeat still returns 1, the
+                            // run ends with a message; -1 ends it at once, as SaveEdits has
+                            // already told why.
+                            while (Status == 1 && i < 10)
                             {
                                 Status = SaveEdits(WEDIT, VWS);
                                 i = (i + 1);
 
-                                if (i == 10)
+                                if (i == 10 && Status == 1)
                                 {
                                     Cursor.Current = Cursors.Default;
                                     ErrorMsg("Salvestada prooviti 10 korda, ikka esineb konflikte!\r\nLõpetan salvestamata.");
                                     return;
                                 }
+                            }
+                            if (Status != 0)
+                            {
+                                return;
                             }
                         }
                         else
@@ -741,6 +749,16 @@ namespace Elev
                 }
                 finally
                 {
+                    // A run that ends without saving leaves no edit operation or session open;
+                    // its edits are dropped.
+                    if (NonVersionedEdit && WEDIT.IsBeingEdited())
+                    {
+                        if (((IWorkspaceEdit2)WEDIT).IsInEditOperation)
+                        {
+                            WEDIT.AbortEditOperation();
+                        }
+                        WEDIT.StopEditing(false);
+                    }
                     if (ComReleaser != null)
                         ComReleaser.Dispose();
                 }
@@ -961,6 +979,7 @@ namespace Elev
                                 }
                             }
                         }
+                        ComReleaser.ReleaseCOMObject(cursor);
                         // Only the first class whose name matches is read; the table below is
                         // consulted only if this gave no codes.
                         break;
@@ -992,6 +1011,7 @@ namespace Elev
                                     NameValueList.Add(Kood, $"{Nimetus} ({Kood})");
                                 }
                             }
+                            ComReleaser.ReleaseCOMObject(cursor);
                             break;
                         }
                         DS = EDS.Next();

@@ -21,6 +21,11 @@ namespace ESRI.ArcGIS.Geodatabase
         bool IsBeingEdited();
         void StartEditOperation();
         void StopEditOperation();
+        void AbortEditOperation();
+    }
+    public interface IWorkspaceEdit2
+    {
+        bool IsInEditOperation { get; }
     }
     public interface IWorkspaceReplicas2
     {

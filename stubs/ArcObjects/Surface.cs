@@ -50,5 +50,8 @@ namespace ESRI.ArcGIS.ADF
         public void Dispose()
         {
         }
+        public static void ReleaseCOMObject(object Object)
+        {
+        }
     }
 }

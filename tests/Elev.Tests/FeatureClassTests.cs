@@ -34,6 +34,8 @@ namespace Elev.Tests
 
                 Click(Main, "FindFeatureButton", Database + "/TASAND");
                 Assert.Equal(": Palun valige nähtusklass, millel eksisteerivad Z-koordinaadid!", Assert.Single(Messages));
+                Click(Main, "ProceedButton");
+                Assert.Equal("Elev - viga!: Nähtusklass valimata!", Assert.Single(Messages));
 
                 Click(Main, "FindFeatureButton", (string)null);
                 Assert.Equal("", Control<Label>(Main, "FeatureNameLabel").Text);

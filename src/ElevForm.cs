@@ -103,7 +103,7 @@ namespace Elev
                 // the surface changes.
                 CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out FilteredCount);
                 // The label reads "0/filtered (total)", e.g. "0/250 (1200)".
-                this.ProgressLabel.Text = $"{(long)0}/{FilteredCount} ({TotalCount})";
+                this.ProgressLabel.Text = $"0/{FilteredCount} ({TotalCount})";
             }
             catch (Exception er)
             {
@@ -196,7 +196,7 @@ namespace Elev
                     }
                     this.FilterText.Enabled = true;
                     this.CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out long FilteredCount);
-                    this.ProgressLabel.Text = $"{(long) 0}/{FilteredCount} ({TotalCount})";
+                    this.ProgressLabel.Text = $"0/{FilteredCount} ({TotalCount})";
                 }
                 else
                 {
@@ -247,9 +247,9 @@ namespace Elev
                     DS.Type == esriDatasetType.esriDTRasterBand)
                 {
                     // For a raster dataset only band 0 is used as the height source.
-                    return (IGeoDataset)(((IRasterBandCollection)DS).Item(0));
+                    return (IGeoDataset)((IRasterBandCollection)DS).Item(0);
                 }
-                return (IGeoDataset)(DS);
+                return (IGeoDataset)DS;
             }
             catch (Exception er)
             {
@@ -534,7 +534,7 @@ namespace Elev
 
             try
             {
-                if ((Surface == null))
+                if (Surface == null)
                 {
                     return;
                 }
@@ -558,7 +558,7 @@ namespace Elev
                         NewValue = this.HSNewValueCombo.Text.Trim();
                     }
                     // Position 0 (the blank entry) gives -1, and SetField then writes nothing.
-                    FieldIndex = (this.HSCombo.SelectedIndex - 1);
+                    FieldIndex = this.HSCombo.SelectedIndex - 1;
 
                 }
                 FeatureClass = (IFeatureClass)this.Feature_GDS;
@@ -662,7 +662,7 @@ namespace Elev
                     TotalCount = FeatureClass.FeatureCount(null);
                     FeatureCount = FeatureClass.FeatureCount(SF);
 
-                    while ((FTR != null))
+                    while (FTR != null)
                     {
                         ProcessedCount++;
                         ProgressLabel.Text = $"{ProcessedCount}/{FeatureCount} ({TotalCount})";
@@ -727,7 +727,7 @@ namespace Elev
                             while (Status == 1 && i < 10)
                             {
                                 Status = SaveEdits(WEDIT, VWS);
-                                i = (i + 1);
+                                i++;
 
                                 if (i == 10 && Status == 1)
                                 {
@@ -851,7 +851,7 @@ namespace Elev
                 PC = F.Shape as IPointCollection4;
                 for (i = 0; i < PC.PointCount; i++)
                 {
-                    P = PC.get_Point(i) as IPoint;
+                    P = PC.get_Point(i);
                     Z = SurfaceModel.GetElevation(P);
                     if (!SurfaceModel.IsVoidZ(Z))
                     {
@@ -1207,20 +1207,20 @@ namespace Elev
             }
             long FilteredCount, TotalCount;
             CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out FilteredCount);
-            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", (long)0, FilteredCount, TotalCount);
+            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", 0, FilteredCount, TotalCount);
         }
         void HSNewValueCombo_SelectedIndexChanged(object sender, EventArgs e)
         {
             long FilteredCount, TotalCount;
             CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out FilteredCount);
-            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", (long)0, FilteredCount, TotalCount);
+            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", 0, FilteredCount, TotalCount);
         }
 
         void HSNewValueCombo_TextChanged(object Sender, EventArgs E)
         {
             long FilteredCount, TotalCount;
             CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out FilteredCount);
-            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", (long)0, FilteredCount, TotalCount);
+            this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", 0, FilteredCount, TotalCount);
         }
 
 		private void FilterText_Leave(object sender, EventArgs e)
@@ -1228,7 +1228,7 @@ namespace Elev
 			this.Cursor = Cursors.WaitCursor;
 			long FilteredCount, TotalCount;
 			CalculateFilteredCount(Feature_GDS as IFeatureClass, this.FilterText.Text.Trim(), out TotalCount, out FilteredCount);
-			this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", (long)0, FilteredCount, TotalCount);
+			this.ProgressLabel.Text = String.Format("{0}/{1} ({2})", 0, FilteredCount, TotalCount);
 			this.Cursor = Cursors.Default;
 		}
 

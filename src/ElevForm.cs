@@ -233,7 +233,6 @@ namespace Elev
                 {
                     return null;
                 }
-                string Selection = GXD.FinalLocation;
 
                 Object = Objects.Next();
                 DS = AssignDataset(Object);
@@ -301,7 +300,6 @@ namespace Elev
                     GXFolder = null;
                     return null;
                 }
-                string Selection = GXD.FinalLocation;
 
                 IDataset DS = ((IGxDataset)Objects.Next()).Dataset;
                 // When the choice is not a feature class itself, its first subset is taken.
@@ -779,7 +777,6 @@ namespace Elev
             catch (COMException COMEr)
             {
                 Cursor.Current = Cursors.Default;
-                FeatureClass = (IFeatureClass)this.Feature_GDS;
                 // The three codes that SetField already reported and rethrew are swallowed here,
                 // so the user sees one dialog, not two.
                 switch (COMEr.ErrorCode)
@@ -819,7 +816,6 @@ namespace Elev
             double Z;
             bool Updated = false;
             int i;
-            IGeometry5 G;
 
             if (F.Shape.GeometryType == esriGeometryType.esriGeometryPoint)
             {
@@ -874,16 +870,10 @@ namespace Elev
                         }
                     }
                 }
-                G = PC as IGeometry5;
                 // The shape is assigned back even when nothing changed, but the caller stores the
                 // feature only when Updated is true.
-                F.Shape = G;
+                F.Shape = PC as IGeometry5;
             }
-            SurfaceModel = null;
-            PC = null;
-            G = null;
-            P = null;
-            F = null;
             return Updated;
         }
         /// <summary>

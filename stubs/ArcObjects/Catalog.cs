@@ -72,7 +72,6 @@ namespace ESRI.ArcGIS.CatalogUI
         IGxObjectFilter ObjectFilter { get; set; }
         bool AllowMultiSelect { get; set; }
         string Title { get; set; }
-        string FinalLocation { get; }
         IGxCatalog InternalCatalog { get; }
         bool DoModalOpen(int ParentWindow, out IEnumGxObject Selection);
     }
@@ -82,7 +81,6 @@ namespace ESRI.ArcGIS.CatalogUI
         public IGxObjectFilter ObjectFilter { get; set; }
         public bool AllowMultiSelect { get; set; }
         public string Title { get; set; }
-        public string FinalLocation { get; private set; }
         public IGxCatalog InternalCatalog { get; } = new GxCatalogClass();
 
         /// <summary>Asks until the path names an object that the filter accepts; false on Cancel or an empty path.</summary>
@@ -99,7 +97,6 @@ namespace ESRI.ArcGIS.CatalogUI
                 var Object = new GxDataset(Open(Name));
                 if (ObjectFilter.CanChooseObject(Object))
                 {
-                    FinalLocation = Path.GetDirectoryName(Name);
                     Selection = new Enumerator(new[] { Object });
                     return true;
                 }

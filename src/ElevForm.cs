@@ -22,7 +22,7 @@ namespace Elev
         ISurface Surface = null;
         ETAKFields ETAKFlds;
         bool ETAK = false;
-        Dictionary<int,int> dict = new Dictionary<int,int>();
+        Dictionary<int,int> HSNewValueCodes = new Dictionary<int,int>();
         System.ComponentModel.IContainer components;
         private System.Windows.Forms.GroupBox Nahtusklass;
         private System.Windows.Forms.Label FeatureNameLabel;
@@ -513,7 +513,7 @@ namespace Elev
         }
         private void CalculateElevations()
         {
-            IFeatureCursor FC;
+            IFeatureCursor FeatureCursor;
             IFeatureClass FeatureClass;
             IFeature FTR;
             long ProcessedCount, FeatureCount, TotalCount;
@@ -540,9 +540,9 @@ namespace Elev
                 if (this.ETAK)
                 {
                     // In this mode the combo holds only listed codes, so the selected position is
-                    // turned back into its code through dict. That is why dict and the combo items
-                    // must be filled together.
-                    NewValue = Convert.ToString(this.dict[this.HSNewValueCombo.SelectedIndex]);
+                    // turned back into its code through HSNewValueCodes. That is why HSNewValueCodes
+                    // and the combo items must be filled together.
+                    NewValue = Convert.ToString(this.HSNewValueCodes[this.HSNewValueCombo.SelectedIndex]);
                     FieldIndex = this.ETAKFlds.HeightSourceField;
                 }
                 else
@@ -650,9 +650,9 @@ namespace Elev
                 ComReleaser = new ComReleaser();
                 try
                 {
-                    FC = FeatureClass.Search(SF, false);
-                    ComReleaser.ManageLifetime(FC);
-                    FTR = FC.NextFeature();
+                    FeatureCursor = FeatureClass.Search(SF, false);
+                    ComReleaser.ManageLifetime(FeatureCursor);
+                    FTR = FeatureCursor.NextFeature();
                     ComReleaser.ManageLifetime(FTR);
                     ProcessedCount = 0;
                     // TotalCount ignores the filter and FeatureCount applies it; the label shows
@@ -706,7 +706,7 @@ namespace Elev
                         }
                         else
                         {
-                            FTR = FC.NextFeature();
+                            FTR = FeatureCursor.NextFeature();
                         }
                     }
 
@@ -933,9 +933,9 @@ namespace Elev
                 this.HSNewValueCombo.Items.Clear();
                 EDS = ws.get_Datasets(esriDatasetType.esriDTFeatureClass);
                 DS = EDS.Next();
-                // dict is cleared together with the combo items so positions and codes stay in
-                // step; stale entries would give a wrong code for a selection.
-                dict.Clear();
+                // HSNewValueCodes is cleared together with the combo items so positions and codes
+                // stay in step; stale entries would give a wrong code for a selection.
+                HSNewValueCodes.Clear();
                 SortedList<int, string> NameValueList = new SortedList<int, string>();
 
                 while (DS != null)
@@ -1013,12 +1013,12 @@ namespace Elev
                     return;
                 }
                 // SortedList keeps codes ascending, and the combo is filled from the highest code
-                // down. dict maps each combo position to its code. Example: codes 3, 7 and 12 give
-                // combo items 12, 7, 3 and dict {0:12, 1:7, 2:3}.
+                // down. HSNewValueCodes maps each combo position to its code. Example: codes 3, 7
+                // and 12 give combo items 12, 7, 3 and HSNewValueCodes {0:12, 1:7, 2:3}.
                 for (int i = 0; i < NameValueList.Count; i++)
                 {
                     this.HSNewValueCombo.Items.Add(NameValueList[NameValueList.Keys[NameValueList.Count - i - 1]]);
-                    dict.Add(i, NameValueList.Keys[NameValueList.Count - i - 1]);
+                    HSNewValueCodes.Add(i, NameValueList.Keys[NameValueList.Count - i - 1]);
                 }
             }
             catch (Exception er)
